@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.InputSystem;
+using TMPro;
+using System.Xml.Serialization;
+using UnityEngine.SceneManagement;
+using UnityEngine.VFX;
+
+/// <summary>
+/// Plays the clip through the source without stopping it, so rapid steps overlap instead of cutting
+/// each other off.
+/// </summary>
+public class FootstepAudio : MonoBehaviour
+{
+    public AudioSource AudioSource;
+    public AudioClip AudioClip;
+
+    public void PlayAudio()
+    {
+        AudioSource.PlayOneShot(AudioClip);
+    }
+}

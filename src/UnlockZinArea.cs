@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class UnlockZinArea : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+    
+    void Update()
+    {
+        
+    }
+}
