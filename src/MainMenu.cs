@@ -38,6 +38,7 @@ public class MainMenu : MonoBehaviour
 
     public void LoadGame()
     {
+        StartGame();
     }
 
     public void ShowCredits()

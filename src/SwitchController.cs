@@ -191,6 +191,7 @@ public class SwitchController : MonoBehaviour
         if (_realityOnPlatform && !_realityReady)
         {
             SnapPlayerToPlatform(_realityCC, _realityPlatform);
+            _realityController.ResetMotion();
             _realityReady = true;
             _playerReality.DeactivateInput();
 
@@ -203,6 +204,7 @@ public class SwitchController : MonoBehaviour
         if (_dreamOnPlatform && !_dreamReady)
         {
             SnapPlayerToPlatform(_dreamCC, _dreamPlatform);
+            _dreamController.ResetMotion();
             _dreamReady = true;
             _playerDream.DeactivateInput();
 
