@@ -23,17 +23,6 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void TheAirSourcePlaysWhileAirborneAndStopsOnGround()
-    {
-        Assert.False(Dream._airAudioSource.isPlaying);
-        Host.Input("Jump");
-        Host.Run(0.2f);
-        Assert.True(Dream._airAudioSource.isPlaying);
-        Host.Run(1f);
-        Assert.False(Dream._airAudioSource.isPlaying);
-    }
-
-    [Fact]
     public void ThePauseActionPausesFreezingTimersAndResumes()
     {
         Enter("ButtonA", "Reality");

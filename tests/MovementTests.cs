@@ -47,11 +47,16 @@ public class MovementTests : GameTest
     }
 
     [Fact]
-    public void JumpsFromTheGround()
+    public void JumpsFromTheGroundWithTheAirSourcePlayingUntilItLands()
     {
+        Assert.False(Dream._airAudioSource.isPlaying);
         Host.Input("Jump");
         Host.Run(0.2f);
         Assert.True(Position.y > 0.8f);
+        Assert.True(Dream._airAudioSource.isPlaying);
+        Host.Run(1f);
+        Assert.Equal(0f, Position.y, 3);
+        Assert.False(Dream._airAudioSource.isPlaying);
     }
 
     [Theory]
