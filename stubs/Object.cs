@@ -198,13 +198,7 @@ namespace UnityEngine
 
         public Transform transform => _gameObject.transform;
 
-        public new string name
-        {
-            get => _gameObject.name;
-            set => _gameObject.name = value;
-        }
-
-        public string tag => _gameObject.tag;
+        public new string name => _gameObject.name;
 
         public bool CompareTag(string other) => _gameObject.CompareTag(other);
 
