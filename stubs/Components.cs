@@ -61,7 +61,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material material { get; set; } = new Material();
+        public Material material { get; } = new Material();
     }
 
     public class CanvasGroup : Behaviour

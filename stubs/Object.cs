@@ -65,6 +65,9 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>
+        /// Destroys a GameObject with its children; the game destroys nothing else.
+        /// </summary>
         public static void Destroy(Object obj)
         {
             if (obj is GameObject go)
@@ -77,11 +80,6 @@ namespace UnityEngine
                     child.gameObject._destroyed = true;
                     child.gameObject._components.ForEach(k => k._destroyed = true);
                 }
-            }
-            else if (obj is Component component)
-            {
-                component._destroyed = true;
-                component.gameObject._components.Remove(component);
             }
         }
 

@@ -117,11 +117,11 @@ namespace UnityEngine
     /// </summary>
     public class CharacterController : Collider
     {
-        public float height { get; set; } = 2f;
+        public float height { get; } = 2f;
 
-        public float radius { get; set; } = 0.5f;
+        public float radius { get; } = 0.5f;
 
-        public float slopeLimit { get; set; } = 45f;
+        public float slopeLimit { get; } = 45f;
 
         public Bounds bounds => new Bounds
         {
