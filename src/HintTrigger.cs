@@ -20,12 +20,16 @@ public class HintTrigger : MonoBehaviour
 
     private HintPopup _popupInstance;
 
+    private int _charactersInside;
+
     private void OnTriggerEnter(Collider other)
     {
         if (!other.CompareTag("Reality") && !other.CompareTag("Dream"))
         {
             return;
         }
+
+        _charactersInside++;
 
         // Created once, the first time a character enters. Later entries reuse the same instance.
         if (_popupInstance == null)
@@ -48,7 +52,8 @@ public class HintTrigger : MonoBehaviour
             return;
         }
 
-        if (_popupInstance != null)
+        // Hidden only when the last character inside has left.
+        if (--_charactersInside <= 0 && _popupInstance != null)
         {
             _popupInstance.Hide();
         }

@@ -13,6 +13,8 @@ public class MusicManager : MonoBehaviour
 
     private bool _isFading;
 
+    private Coroutine _fade;
+
     private void Awake()
     {
         _audioSource = gameObject.AddComponent<AudioSource>();
@@ -31,12 +33,15 @@ public class MusicManager : MonoBehaviour
 
         _audioSource.clip = clip;
         _audioSource.Play();
-        StartCoroutine(FadeIn(fadeDuration));
+        // A fade still running, such as a fade-out, is cancelled so it cannot stop the new music.
+        if (_fade != null) StopCoroutine(_fade);
+        _fade = StartCoroutine(FadeIn(fadeDuration));
     }
 
     public void StopMusic(float fadeDuration = 1f)
     {
-        StartCoroutine(FadeOut(fadeDuration));
+        if (_fade != null) StopCoroutine(_fade);
+        _fade = StartCoroutine(FadeOut(fadeDuration));
     }
 
     private IEnumerator FadeIn(float duration)

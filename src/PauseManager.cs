@@ -18,14 +18,13 @@ public class PauseManager : MonoBehaviour
     private void Awake()
     {
         pauseMenuUI.SetActive(false);
-        // Subscribed once in Awake. OnDisable removes it.
-        pauseAction.action.performed += OnPause;
     }
 
     private void OnEnable()
     {
         // Input callbacks still fire while timeScale is 0, so the same action also resumes the
-        // game.
+        // game. Subscribed on each enable, as OnDisable removes it.
+        pauseAction.action.performed += OnPause;
         pauseAction.action.Enable();
     }
 

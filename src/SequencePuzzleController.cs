@@ -65,7 +65,10 @@ public class SequencePuzzleController : MonoBehaviour
             _exitReality.SetActive(false);
         }
 
-        _exitDream.SetActive(false);
+        if (_exitDream != null)
+        {
+            _exitDream.SetActive(false);
+        }
     }
 
     public void ResetPuzzle()

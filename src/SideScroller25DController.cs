@@ -193,11 +193,11 @@ public class SideScroller25DController : MonoBehaviour
     // ------------------------ Ground Check A (Feet + Roll) ------------------------
     private void GroundCheckFeet()
     {
-        // Without a check transform, the sphere sits 0.02 below the bottom sphere centre of the
-        // capsule.
+        // Without a check transform, the sphere sits so that it reaches 0.02 below the bottom of
+        // the capsule.
         Vector3 feetPos = _groundCheck
             ? _groundCheck.position
-            : _controller.bounds.center + Vector3.down * (_controller.height * 0.5f - _controller.radius + 0.02f);
+            : _controller.bounds.center + Vector3.down * (_controller.height * 0.5f - _groundCheckRadius + 0.02f);
 
         _isGrounded = Physics.CheckSphere(feetPos, _groundCheckRadius, _groundMask, QueryTriggerInteraction.Ignore);
 

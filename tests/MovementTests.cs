@@ -46,9 +46,16 @@ public class MovementTests : GameTest
         Assert.Equal(5f, Position.z);
     }
 
-    [Fact]
-    public void JumpsFromTheGroundWithTheAirSourcePlayingUntilItLands()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void JumpsFromTheGroundWithTheAirSourcePlayingUntilItLands(bool groundCheckAssigned)
     {
+        if (!groundCheckAssigned)
+        {
+            Dream.SetField("_groundCheck", null);
+        }
+
         Assert.False(Dream._airAudioSource.isPlaying);
         Host.Input("Jump");
         Host.Run(0.2f);
