@@ -14,7 +14,6 @@ public class MusicTrigger : MonoBehaviour
         }
 
         // Needs a MusicManager in the scene.
-        var m = FindAnyObjectByType<MusicManager>();
-        m.PlayMusic(clip);
+        FindAnyObjectByType<MusicManager>().PlayMusic(clip);
     }
 }

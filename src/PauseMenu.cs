@@ -4,8 +4,7 @@ public class PauseMenu : MonoBehaviour
 {
     public void Resume()
     {
-        var m = FindAnyObjectByType<PauseManager>();
-        m.TogglePause();
+        FindAnyObjectByType<PauseManager>().TogglePause();
     }
 
     /// <summary>
@@ -14,9 +13,7 @@ public class PauseMenu : MonoBehaviour
     /// </summary>
     public void Quit()
     {
-        var m = FindAnyObjectByType<PauseManager>();
-        m.TogglePause();
-        var m2 = FindAnyObjectByType<GameManager>();
-        m2.LoadMainMenu();
+        FindAnyObjectByType<PauseManager>().TogglePause();
+        FindAnyObjectByType<GameManager>().LoadMainMenu();
     }
 }
