@@ -41,8 +41,8 @@ public class DoubleObstacleController : MonoBehaviour
         _obstaclesOpen = true;
 
         // Needs at least two entries in _obstacles.
-        _obstacles[0].gameObject.SetActive(false);
-        _obstacles[1].gameObject.SetActive(false);
+        _obstacles[0].SetActive(false);
+        _obstacles[1].SetActive(false);
 
         yield return new WaitForSeconds(_openTime);
         _obstaclesOpen = false;
@@ -52,8 +52,8 @@ public class DoubleObstacleController : MonoBehaviour
         _buttons[0] = false;
         _buttons[1] = false;
 
-        _obstacles[0].gameObject.SetActive(true);
-        _obstacles[1].gameObject.SetActive(true);
+        _obstacles[0].SetActive(true);
+        _obstacles[1].SetActive(true);
 
         _routine = null;
     }

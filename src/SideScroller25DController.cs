@@ -308,9 +308,7 @@ public class SideScroller25DController : MonoBehaviour
         _slopeHit = bestHit;
         _groundNormal = bestHit.normal;
 
-        bool steep = steepVotes >= _steepVotesRequired;
-
-        return steep;
+        return steepVotes >= _steepVotesRequired;
     }
     
     // ------------------------ Steep slope sliding (non-physic pushoff) ------------------------

@@ -106,8 +106,6 @@ namespace UnityEngine
 
         public Transform transform => (Transform)_components[0];
 
-        public GameObject gameObject => this;
-
         public bool activeSelf => _activeSelf;
 
         public bool activeInHierarchy => _activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
