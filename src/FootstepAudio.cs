@@ -1,9 +1,4 @@
 using UnityEngine;
-using UnityEngine.InputSystem;
-using TMPro;
-using System.Xml.Serialization;
-using UnityEngine.SceneManagement;
-using UnityEngine.VFX;
 
 /// <summary>
 /// Plays the clip through the source without stopping it, so rapid steps overlap instead of cutting

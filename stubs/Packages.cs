@@ -1,5 +1,5 @@
-// Stand-in for Unity's Input System, TextMeshPro, Cinemachine and Visual Effect Graph packages, not
-// the packages: only the members the game and the host call.
+// Stand-in for Unity's Input System, TextMeshPro and Cinemachine packages, not the packages: only
+// the members the game and the host call.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -88,13 +88,6 @@ namespace TMPro
 namespace Unity.Cinemachine
 {
     public class CinemachineCamera : MonoBehaviour
-    {
-    }
-}
-
-namespace UnityEngine.VFX
-{
-    public class VisualEffect : Behaviour
     {
     }
 }
